@@ -45,6 +45,7 @@ public class UIManager : MonoBehaviour {
 	public GameObject graphics3;
 	public GameObject noSound;
 	public GameObject noMusic;
+	public AudioSource music;
 	public GameObject prepareUI;
 	public GameObject colorUI1;
 	public GameObject colorUI2;
@@ -347,7 +348,8 @@ public class UIManager : MonoBehaviour {
 
 	public void ChangeMusic () {
 		GameManager.instance.PlayAudioShot(confirm);
-		
+		music.mute = !music.mute;
+		noMusic.SetActive(music.mute);
 	}
 	
 	public void SetRounds (int rounds) {
