@@ -238,6 +238,7 @@ public class Scene {
 		if (go.light != null) parts.Add("light " + go.light.color);
 		if (go.renderer != null && go.renderer.material.GetColor("_RimColor").a > 0) parts.Add("rim " + go.renderer.material.GetColor("_RimColor"));
 		if (go.GetComponent<TextureAnimation>() != null) parts.Add("offset " + go.renderer.material.GetTextureOffset("_MainTex").y.ToString("0.##", CultureInfo.InvariantCulture));
+		if (go.GetComponent<DefenseObject>() != null) parts.Add("health " + go.GetComponent<DefenseObject>().Health);
 		if (go.GetComponent<CameraFade>() != null) parts.Add("overlay " + go.GetComponent<CameraFade>().overlay);
 		if (go.animation != null && go.animation.isPlaying) parts.Add("animation playing");
 		if ((go.GetComponent<ShakeObject>() != null && go.GetComponent<ShakeObject>().enabled) || (go.GetComponent<ShakeObjectLocal>() != null && go.GetComponent<ShakeObjectLocal>().enabled)) parts.Add("shaking");
