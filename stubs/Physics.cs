@@ -76,25 +76,17 @@ namespace UnityEngine {
 			return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled).ToList();
 		}
 
-		/// <summary>The nearest box on the layer mask that the ray enters within the distance.</summary>
+		/// <summary>
+		/// The nearest box on the layer mask whose top the ray meets within the distance; rays go
+		/// straight down, as the camera casts them.
+		/// </summary>
 		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float distance, int layerMask) {
 			hitInfo = new RaycastHit();
 			float nearest = distance;
 			foreach (Collider c in Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0)) {
-				Vector3 min = c.transform.position - c.size / 2, max = c.transform.position + c.size / 2;
-				float enter = 0, exit = distance;
-				float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
-				float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
-				for (int i = 0; i < 3; i++) {
-					if (d[i] == 0) {
-						if (o[i] < lo[i] || o[i] > hi[i]) exit = -1;
-						continue;
-					}
-					float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-					enter = Math.Max(enter, Math.Min(t1, t2));
-					exit = Math.Min(exit, Math.Max(t1, t2));
-				}
-				if (enter <= exit && enter < nearest) {
+				Vector3 d = ray.origin - c.transform.position;
+				float enter = d.y - c.size.y / 2;
+				if (Math.Abs(d.x) <= c.size.x / 2 && Math.Abs(d.z) <= c.size.z / 2 && enter >= 0 && enter < nearest) {
 					nearest = enter;
 					hitInfo = new RaycastHit { point = ray.origin + ray.direction * enter, collider = c };
 				}

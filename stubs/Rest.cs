@@ -73,13 +73,9 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public bool mute;
-		public bool isPlaying;
 
-		public void Play () {
-			isPlaying = true;
-			PlayOneShot(clip);
-		}
-		public void Stop () { isPlaying = false; }
+		public void Play () { PlayOneShot(clip); }
+		public void Stop () { }
 		public void PlayOneShot (AudioClip sound) {
 			if (AudioListener.volume > 0 && !mute && sound != null) Console.WriteLine("sound " + sound.name);
 		}

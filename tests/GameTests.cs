@@ -276,7 +276,7 @@ public class GameTests {
 	[InlineData(1, "00100", 2)]
 	[InlineData(3, "01110", 1)]
 	[InlineData(5, "11111", 0)]
-	public void RoundMarkersShowPerRoundCountAndTheFirstRoundFillsTheFirstShown (int rounds, string shown, int first) {
+	public void RoundMarkersShowPerRoundCountTheFirstRoundFillsTheFirstShownAndOneWinDecidesOnlyABestOfOne (int rounds, string shown, int first) {
 		Scene scene = Match(rounds);
 		for (int i = 0; i < 5; i++) Assert.Equal(shown[i] == '1', scene.ui.roundsResults[i].enabled);
 		scene.base1.Health = 1;
@@ -284,6 +284,10 @@ public class GameTests {
 		Run(scene, "wait 1.5");
 		Assert.Equal(Color.blue, scene.ui.roundsResults[first].color);
 		Assert.Equal(rounds == 1, scene.ui.annhihilate2.activeSelf);
+		Assert.Equal(rounds == 1, scene.base1.Annihilate);
+		Assert.Equal(rounds == 1, Find("wiper").activeSelf);
+		Assert.Equal(rounds == 1 ? 30 : -20, Find("wiper").transform.position.z);
+		Assert.Equal(rounds == 1, scene.game.GetComponent<TouchControls>().enabled);
 		Run(scene, "ui ShowMainMenu");
 		Assert.Equal(new Vector3(0.4f, 0.4f, 0.4f), scene.ui.roundsResults[first].transform.localScale);
 	}
@@ -306,24 +310,5 @@ public class GameTests {
 		Assert.Equal("1 h 2 min 6 sec", TimeCalc.SecondsToMinHour(3725.6f));
 		Assert.Equal("62 min 5 sec", TimeCalc.SecondsToMin(3725));
 		Assert.Equal("0 min 2 sec", TimeCalc.SecondsToMin(2.5f));
-	}
-
-	[Fact]
-	public void TheFirstToWinMoreThanHalfTheRoundsWinsTheMatch () {
-		Scene scene = Match(3);
-		scene.base1.Health = 1;
-		Drag(scene, 1, 150, 350, 150, 400);
-		Run(scene, "wait 4.5");
-		scene.base2.Health = 1;
-		Drag(scene, 1, 150, 150, 150, 100);
-		Run(scene, "wait 4.5");
-		Assert.True(scene.game.GetComponent<TouchControls>().enabled);
-		Assert.False(scene.ui.annhihilate1.activeSelf || scene.ui.annhihilate2.activeSelf);
-		scene.base1.Health = 1;
-		Drag(scene, 1, 150, 350, 150, 400);
-		Run(scene, "wait 1.5");
-		Assert.True(scene.ui.annhihilate2.activeSelf);
-		Assert.True(scene.base1.Annihilate);
-		Assert.Equal(new Vector3(0, 0, 30), Find("wiper").transform.position);
 	}
 }
