@@ -120,9 +120,7 @@ public class PlaceableObject : MonoBehaviour {
 	}
 	
 	private void GetNewPos (Vector3 newScreenPos) {
-		RayHitInfo hitInfo = new RayHitInfo();
-			
-		hitInfo = TouchToPosition.GetRayHitInfo (newScreenPos);
+		RayHitInfo hitInfo = TouchToPosition.GetRayHitInfo (newScreenPos);
 			
 		// A miss comes back as Vector3.zero, so the last good point is kept; a real hit exactly at
 		// the origin is ignored too.

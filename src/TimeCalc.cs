@@ -16,9 +16,7 @@ public class TimeCalc : MonoBehaviour {
 	public static string SecondsToMinHour (float timeInSeconds) {		
 				
 		
-		timeDisplay = timeInSeconds;
-		
-		timeDisplay = Mathf.RoundToInt(timeDisplay);
+		timeDisplay = Mathf.RoundToInt(timeInSeconds);
 		timeDisplayI = (int) (timeDisplay / 60.0f);
 		timeDisplay = timeDisplay - (timeDisplayI * 60.0f);
 		timeDisplayHour = (int) (timeDisplayI / 60.0f);
@@ -34,9 +32,7 @@ public class TimeCalc : MonoBehaviour {
 	public static string SecondsToMin (float timeInSeconds) {
 					
 		
-		timeDisplay = timeInSeconds;
-		
-		timeDisplay = Mathf.RoundToInt(timeDisplay);
+		timeDisplay = Mathf.RoundToInt(timeInSeconds);
 		timeDisplayI = (int) (timeDisplay / 60.0f);
 		timeDisplay = timeDisplay - (timeDisplayI * 60.0f);
 		

@@ -31,9 +31,7 @@ public class TouchControls : MonoBehaviour {
 	
 	private void ChooseAction (Vector3 screenPos, int touchID) {
 			
-		RayHitInfo hitInfo = new RayHitInfo();
-			
-		hitInfo = TouchToPosition.GetRayHitInfo (screenPos);
+		RayHitInfo hitInfo = TouchToPosition.GetRayHitInfo (screenPos);
 			
 		// A zero hit point means the ray hit nothing on the touch layer.
 		if (hitInfo.ObjHitPoint != Vector3.zero) {

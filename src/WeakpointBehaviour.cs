@@ -105,7 +105,7 @@ public class WeakpointBehaviour : MonoBehaviour {
 					CameraFade.StartAlphaFade( Color.red, true, 1, 0.0f);
 					HitColor();
 					Invoke("DefaultColor", 1f);
-					crystals[health].gameObject.SetActive(false);
+					crystals[health].SetActive(false);
 					animCrystalContainer.transform.position = crystals[health].transform.position;
 					GameManager.instance.PlayAudioShot(hitSound);
 					animCrystal.animation.Stop();

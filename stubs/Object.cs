@@ -88,7 +88,6 @@ namespace UnityEngine {
 			Engine.objects.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return self; } }
 		public bool activeInHierarchy {
 			get { return self && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
