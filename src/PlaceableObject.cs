@@ -67,7 +67,7 @@ public class PlaceableObject : MonoBehaviour {
 	void Update () {
 		// Once released the piece ignores touches, so the same finger cannot re-aim a fired shot
 		// or a raised wall.
-		if (Input.touchCount > 0 & released == false) {
+		if (Input.touchCount > 0 && !released) {
 			LookForTouchState();
 		}
 	}

@@ -112,7 +112,7 @@ public class WeakpointBehaviour : MonoBehaviour {
 					animCrystal.SetActive(true);
 					animCrystal.animation.Play();
 					StartWiper();				
-				};
+				}
 
 				// The wiper is disabled before GameEnd, so losing the last crystal does not start
 				// a sweep.

@@ -16,8 +16,7 @@ public class Wiper : MonoBehaviour {
 	/// the other side.
 	/// </summary>
 	void OnEnable () {
-		if (annihilate) {
-		} else {
+		if (!annihilate) {
 			// Set Timescale Slower
 			Time.timeScale = 0.1f;
 			// set specific target position
