@@ -7,7 +7,7 @@ public class TimeCalc : MonoBehaviour {
 	/// threads.
 	/// </summary>
 	private static float timeDisplay;
-	private static float timeDisplayI;
+	private static float timeDisplayMin;
 	private static int timeDisplayHour;
 	
 	/// <summary>
@@ -17,12 +17,12 @@ public class TimeCalc : MonoBehaviour {
 				
 		
 		timeDisplay = Mathf.RoundToInt(timeInSeconds);
-		timeDisplayI = (int) (timeDisplay / 60.0f);
-		timeDisplay = timeDisplay - (timeDisplayI * 60.0f);
-		timeDisplayHour = (int) (timeDisplayI / 60.0f);
-		timeDisplayI = timeDisplayI - (timeDisplayHour * 60);
+		timeDisplayMin = (int) (timeDisplay / 60.0f);
+		timeDisplay = timeDisplay - (timeDisplayMin * 60.0f);
+		timeDisplayHour = (int) (timeDisplayMin / 60.0f);
+		timeDisplayMin = timeDisplayMin - (timeDisplayHour * 60);
 		
-		return timeDisplayHour + " h " + timeDisplayI + " min " + timeDisplay + " sec";
+		return timeDisplayHour + " h " + timeDisplayMin + " min " + timeDisplay + " sec";
 		
 	}
 	
@@ -33,10 +33,10 @@ public class TimeCalc : MonoBehaviour {
 					
 		
 		timeDisplay = Mathf.RoundToInt(timeInSeconds);
-		timeDisplayI = (int) (timeDisplay / 60.0f);
-		timeDisplay = timeDisplay - (timeDisplayI * 60.0f);
+		timeDisplayMin = (int) (timeDisplay / 60.0f);
+		timeDisplay = timeDisplay - (timeDisplayMin * 60.0f);
 		
-		return timeDisplayI + " min " + timeDisplay + " sec";
+		return timeDisplayMin + " min " + timeDisplay + " sec";
 		
 	}
 	

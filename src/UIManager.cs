@@ -122,8 +122,8 @@ public class UIManager : MonoBehaviour {
 	public void SetPlayerColor1 (int newColor) {
 		color1 = GetColor(newColor);		
 		GameManager.instance.weakPoint1.GetComponent<WeakpointBehaviour>().lightSource.light.color = color1;
-		foreach (GameObject a in GameManager.instance.weakPoint1.GetComponent<WeakpointBehaviour>().crystals) {
-			a.renderer.material.SetColor("_RimColor", color1);
+		foreach (GameObject crystal in GameManager.instance.weakPoint1.GetComponent<WeakpointBehaviour>().crystals) {
+			crystal.renderer.material.SetColor("_RimColor", color1);
 		}
 		GameManager.instance.weakPoint1.GetComponent<WeakpointBehaviour>().animCrystal.renderer.material.SetColor("_RimColor", color1);
 	}
@@ -131,8 +131,8 @@ public class UIManager : MonoBehaviour {
 	public void SetPlayerColor2 (int newColor) {
 		color2 = GetColor(newColor);
 		GameManager.instance.weakPoint2.GetComponent<WeakpointBehaviour>().lightSource.light.color = color2;
-		foreach (GameObject a in GameManager.instance.weakPoint2.GetComponent<WeakpointBehaviour>().crystals) {
-			a.renderer.material.SetColor("_RimColor", color2);
+		foreach (GameObject crystal in GameManager.instance.weakPoint2.GetComponent<WeakpointBehaviour>().crystals) {
+			crystal.renderer.material.SetColor("_RimColor", color2);
 		}
 		GameManager.instance.weakPoint2.GetComponent<WeakpointBehaviour>().animCrystal.renderer.material.SetColor("_RimColor", color2);
 	}

@@ -24,7 +24,7 @@ public class WeakpointBehaviour : MonoBehaviour {
 	
 	private bool annihilate;
 	private int health = 5;
-	private int annihiHealth = 5;
+	private int annihilateHealth = 5;
 
 	public AudioClip hitSound;
 	public AudioClip anniHitSound;
@@ -77,10 +77,10 @@ public class WeakpointBehaviour : MonoBehaviour {
 		transform.parent.gameObject.GetComponent<ShakeObject>().enabled = true;
 		
 		if (annihilate) {
-			annihiHealth--;
-			// annihiHealth counts 5 to 0: fire starts at 4, heavier fire at 3, and at 0 the parent
-			// animation plays and placed objects are cleared.
-			switch (annihiHealth) {
+			annihilateHealth--;
+			// annihilateHealth counts 5 to 0: fire starts at 4, heavier fire at 3, and at 0 the
+			// parent animation plays and placed objects are cleared.
+			switch (annihilateHealth) {
 			case 4:
 				fireParticle.SetActive(true); audio.clip = fireSound; audio.Play(); break;
 			case 3:
@@ -91,8 +91,8 @@ public class WeakpointBehaviour : MonoBehaviour {
 				GameManager.instance.PlayAudioShot(anniHitSound);
 				break;
 			}
-			if(annihiHealth < 2) finalFireParticles.SetActive(true);
-			if(annihiHealth < 4) fireParticle.SetActive(true);
+			if(annihilateHealth < 2) finalFireParticles.SetActive(true);
+			if(annihilateHealth < 4) fireParticle.SetActive(true);
 		}		
 		
 		else {
@@ -146,7 +146,7 @@ public class WeakpointBehaviour : MonoBehaviour {
 	
 	public void Reset () {
 		health = 5;
-		annihiHealth = 5;
+		annihilateHealth = 5;
 		annihilate = false;
 		fireParticle.SetActive(false);
 		finalFireParticles.SetActive(false);
@@ -154,8 +154,8 @@ public class WeakpointBehaviour : MonoBehaviour {
 		foreach (GameObject crystal in crystals) {
 			crystal.SetActive(true);
 		}
-		foreach (GameObject energy in energy) {
-			energy.SetActive(true);
+		foreach (GameObject indicator in energy) {
+			indicator.SetActive(true);
 		}
 		animCrystal.SetActive(false);
 		targetPos = transform.position;

@@ -8,7 +8,7 @@ public class Wiper : MonoBehaviour {
 	private Vector3 targetPos;
 	private bool annihilate;
 	
-	private int speed = 200;
+	private int sweepDistance = 200;
 	private int timeScaleSpeed = 5;
 	
 	/// <summary>
@@ -22,9 +22,9 @@ public class Wiper : MonoBehaviour {
 			// set specific target position
 			targetPos = transform.position;
 			if (transform.position.z > 0) {
-				targetPos.z -= speed;
+				targetPos.z -= sweepDistance;
 			} else {
-				targetPos.z += speed;
+				targetPos.z += sweepDistance;
 			}		
 		}
 	}
@@ -51,12 +51,12 @@ public class Wiper : MonoBehaviour {
 		}
 	}
 	
-	void OnTriggerEnter (Collider colle) {
-		if (colle.tag == "a") {
-			colle.GetComponent<PlaceableObject>().CollisionDestroy(colle.transform.position);
+	void OnTriggerEnter (Collider col) {
+		if (col.tag == "a") {
+			col.GetComponent<PlaceableObject>().CollisionDestroy(col.transform.position);
 		}
-		if (colle.tag == "d") {
-			colle.GetComponent<DefenseObject>().Health--;
+		if (col.tag == "d") {
+			col.GetComponent<DefenseObject>().Health--;
 		}
 	}
 	
