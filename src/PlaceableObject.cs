@@ -159,7 +159,7 @@ public class PlaceableObject : MonoBehaviour {
 			blockerInstance = (GameObject)Instantiate(blockerObj, Vector3.zero, transform.rotation);
 			blockerInstance.transform.parent = gameObject.transform;
 			blockerInstance.transform.localPosition = new Vector3(0,0,visualPos.z/2);
-			blockerInstance.transform.localScale = new Vector3(1,1,1);
+			blockerInstance.transform.localScale = Vector3.one;
 			
 			blockerInstance.GetComponent<DefenseObject>().ExplosionParticle = explodeParticle;
 			
