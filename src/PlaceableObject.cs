@@ -24,8 +24,6 @@ public class PlaceableObject : MonoBehaviour {
 	private float distance;
 	private float forceMultiplier = 1500;
 	private bool released = false;
-	
-	private Vector3 direction;
 
 	private string groundTag;
 
