@@ -35,7 +35,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void Job1_PlacingSpendsEnergyRefusesWithoutItAndRefundsWhenThePieceGoes () {
+	public void PlacingSpendsEnergyRefusesWithoutItAndRefundsWhenThePieceGoes () {
 		Scene scene = Match(3);
 		for (int finger = 1; finger <= 5; finger++) Assert.Contains("sound place", Run(scene, $"touch {finger} began 150 150"));
 		Assert.Equal(0, scene.game.Energy1);
@@ -50,7 +50,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void Job2_AShotFliesAwayFromTheDragAndHitsTheOtherBase () {
+	public void AShotFliesAwayFromTheDragAndHitsTheOtherBase () {
 		Scene scene = Match(3);
 		Assert.Contains("sound shoot", Drag(scene, 1, 150, 150, 150, 100));
 		Assert.Equal("a", scene.game.PlacedObjects[0].tag);
@@ -61,7 +61,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void Job3_ASidewaysDragRaisesAWallThatHitsWearDown () {
+	public void ASidewaysDragRaisesAWallThatHitsWearDown () {
 		Scene scene = Match(3);
 		Assert.Contains("sound defense", Drag(scene, 1, 100, 150, 160, 150));
 		Assert.Equal(1, scene.game.DefenseObjects);
@@ -81,7 +81,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void Job4_ABaseFollowsItsFingerAlongX () {
+	public void ABaseFollowsItsFingerAlongX () {
 		Scene scene = Match(3);
 		Assert.Contains("sound scrape", Run(scene, "touch 1 began 150 50", "touch 1 moved 200 50"));
 		Assert.Equal(new Vector3(5, 0.5f, -20), scene.base1.transform.position);
@@ -90,7 +90,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void Job5_AHitTakesACrystalFlashesShakesAndSweepsTheBoardInSlowMotion () {
+	public void AHitTakesACrystalFlashesShakesAndSweepsTheBoardInSlowMotion () {
 		Scene scene = Match(3);
 		Drag(scene, 1, 100, 150, 160, 150);
 		Drag(scene, 2, 170, 150, 170, 100);
@@ -115,7 +115,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void Job6_RoundsEndInTheWinnersColourAndTheMatchEndsInAnnihilation () {
+	public void RoundsEndInTheWinnersColourAndTheMatchEndsInAnnihilation () {
 		Scene scene = Match(3);
 		scene.base2.Health = 1;
 		Drag(scene, 1, 150, 150, 150, 100);
@@ -150,7 +150,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void Job7_AFingerPushesTheShipToItsTarget () {
+	public void AFingerPushesTheShipToItsTarget () {
 		Scene scene = Match(3);
 		Run(scene, "touch 1 began 290 150", "touch 1 moved 290 190");
 		Assert.Equal(new Vector3(14, 0.5f, -6), scene.ship.transform.position);
@@ -162,7 +162,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void Job8_PreparingAMatchSetsRoundsAndColoursAndStartsTouchPlayOnceBothConfirm () {
+	public void PreparingAMatchSetsRoundsAndColoursAndStartsTouchPlayOnceBothConfirm () {
 		var scene = new Scene();
 		Run(scene, "ui ShowPrepareMenu");
 		Assert.Equal(Color.black, scene.ui.rounds3.image.color);
@@ -177,7 +177,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void Job9_SettingsShowStatisticsAndToggleGraphicsSoundMusicCreditsAndLight () {
+	public void SettingsShowStatisticsAndToggleGraphicsSoundMusicCreditsAndLight () {
 		var scene = new Scene();
 		Run(scene, "ui ShowSettingsMenu");
 		Assert.Equal("0 sec", scene.ui.shortestRoundText.GetComponent<UnityEngine.UI.Text>().text);
@@ -207,7 +207,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void Job10_TheStudiosLinksOpen () {
+	public void TheStudiosLinksOpen () {
 		string output = Run(new Scene(), "ui OpenTwitter", "ui OpenFacebook", "ui OpenMinotro", "ui OpenBlog");
 		Assert.Contains("open http://www.twitter.com/examplestudio/", output);
 		Assert.Contains("open https://www.facebook.com/examplestudio/", output);
@@ -216,7 +216,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void Job11_ShakersSwingAndStopOnTheirCentreAndTheFloorScrolls () {
+	public void ShakersSwingAndStopOnTheirCentreAndTheFloorScrolls () {
 		var scene = new Scene();
 		Transform model = Find("shipModel").transform;
 		Run(scene, "wait 0.2");
